@@ -89,6 +89,8 @@ namespace eMotionEDFViewer
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
+            this.errorFound = false;
+
             // Get the height
             try
             {
@@ -96,9 +98,7 @@ namespace eMotionEDFViewer
                 // With the comma replaced and the invariant culture used, "12,5" and "12.5" both
                 // read as 12.5.
                 this.tempString = (this.tempString).Replace(',', '.'); // to allow comma
-                // TryParse does not throw; text it cannot read sets measuredHeight to 0, which
-                // makes the factor 0.
-                float.TryParse(this.tempString, NumberStyles.Float, CultureInfo.InvariantCulture, out this.measuredHeight);
+                this.measuredHeight = float.Parse(this.tempString, NumberStyles.Float, CultureInfo.InvariantCulture);
             }
 
             catch
@@ -114,7 +114,7 @@ namespace eMotionEDFViewer
                 this.tempString = this.domainUpDownWidth.Text.Trim();
                 this.tempString = (this.tempString).Replace(',', '.'); // to allow comma
 
-                float.TryParse(this.tempString, NumberStyles.Float, CultureInfo.InvariantCulture, out this.measuredWidth);
+                this.measuredWidth = float.Parse(this.tempString, NumberStyles.Float, CultureInfo.InvariantCulture);
             }
 
             catch
