@@ -65,7 +65,9 @@ namespace eMotionEDFViewer.Tests
         {
             MmGridCalibration dialog = this.Open(0.25f, 0.25f);
             DomainUpDown height = Find<DomainUpDown>(dialog, "domainUpDownHeight");
+            DomainUpDown width = Find<DomainUpDown>(dialog, "domainUpDownWidth");
             height.Text = "";
+            width.Text = "1.2.3";
 
             // The error message is modal: a timer closes every other open form, and counts them.
             int messagesClosed = 0;
@@ -88,15 +90,17 @@ namespace eMotionEDFViewer.Tests
                 closer.Stop();
             }
 
-            Assert.Equal(1, messagesClosed);
+            Assert.Equal(2, messagesClosed);
             Assert.False(dialog.IsDisposed);
             Assert.True(dialog.Visible);
 
             height.Text = "112.5";
+            width.Text = "190";
             Find<Button>(dialog, "buttonOK").PerformClick();
 
             Assert.True(dialog.IsDisposed);
             Assert.Equal(0.25f, dialog.PixelHeight);
+            Assert.Equal(0.25f, dialog.PixelWidth);
         }
 
         [Fact]
