@@ -97,7 +97,7 @@ namespace eMotionEDFViewer
                 this.tempString = this.domainUpDownHeight.Text.Trim();
                 // With the comma replaced and the invariant culture used, "12,5" and "12.5" both
                 // read as 12.5.
-                this.tempString = (this.tempString).Replace(',', '.'); // to allow comma
+                this.tempString = this.tempString.Replace(',', '.'); // to allow comma
                 this.measuredHeight = float.Parse(this.tempString, NumberStyles.Float, CultureInfo.InvariantCulture);
             }
 
@@ -112,7 +112,7 @@ namespace eMotionEDFViewer
             try
             {
                 this.tempString = this.domainUpDownWidth.Text.Trim();
-                this.tempString = (this.tempString).Replace(',', '.'); // to allow comma
+                this.tempString = this.tempString.Replace(',', '.'); // to allow comma
 
                 this.measuredWidth = float.Parse(this.tempString, NumberStyles.Float, CultureInfo.InvariantCulture);
             }
